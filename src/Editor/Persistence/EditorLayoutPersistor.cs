@@ -104,7 +104,15 @@ namespace ZENVAREL.Editor.Persistence
             // found" is detected.
             if (!Plugin.Equals(default((string, Func<DockContent>, DockState))))
             {
-                Plugin.CreatePane.Invoke().Show(m_EditorDocker, Plugin.Default);
+                if (Plugin.Default == DockState.Unknown)
+                {
+                    // Left out of the default layout: the content picks its own default show state.
+                    Plugin.CreatePane.Invoke().Show(m_EditorDocker);
+                }
+                else
+                {
+                    Plugin.CreatePane.Invoke().Show(m_EditorDocker, Plugin.Default);
+                }
             }
             else
             {
