@@ -141,10 +141,9 @@ namespace ZENVAREL.Editor.Persistence
         {
             // Enumerate all managed tool windows for creation
             var creator = m_ContentCreators.FirstOrDefault(x => x.Id == strPersistString);
-            (string Id, Func<IDockContent> CreatePane, DockState Default) window = (creator.Id, creator.CreatePane, creator.Default);
-            if (!window.Equals(default((string, Func<IDockContent>, DockState))))
+            if (!creator.Equals(default((string, Func<DockContent>, DockState))))
             {
-                return window.CreatePane();
+                return creator.CreatePane();
             }
             // don't recognize persist string - tell to ignore this window
             return null;
